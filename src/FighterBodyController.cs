@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FighterBodyController : MonoBehaviour
+{
+    private void Start() {
+        
+    }
+
+    private void Update() {
+        
+    }
+}

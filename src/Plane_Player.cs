@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Adding this component also adds a PlayerManager if one is missing.
+/// </summary>
+[RequireComponent(typeof(PlayerManager))]
+public class Plane_Player : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+}

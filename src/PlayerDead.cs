@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class PlayerDead : FlightOnDead {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	public override void OnDead(GameObject killer){
+		GameManager main=(GameManager)FindObjectOfType(typeof(GameManager));
+		UiController ui=(UiController)FindObjectOfType(typeof(UiController));
+		// Every player death shows the failed panel, whatever the killer.
+		ui.showFailedPanel();
+		base.OnDead(killer);
+	}
+}
