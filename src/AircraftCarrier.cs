@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the enemy aircraft carrier; its DamageManager and its mesh make the rest.
+/// </summary>
+public class AircraftCarrier : MonoBehaviour {
+}
