@@ -58,7 +58,7 @@ while (Time.realtimeSinceStartup < seconds)
 	Host.Frame();
 	foreach (string sound in Host.Sounds()) Console.WriteLine(Stamp() + "sound " + sound);
 	var screen = Host.Screen().GroupBy(s => s).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
-	string now = string.Join(" | ", screen);
+	string now = string.Join(" | ", screen).Replace("\n", " ");
 	if (now != shown) Console.WriteLine(Stamp() + "screen: " + now);
 	shown = now;
 	if (Economy.getCredits() != credits) Console.WriteLine(Stamp() + "credits: " + (credits = Economy.getCredits()));

@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 public static class Scenes
 {
 	public static readonly string[] Names = { "BaseDefense", "DogFights", "Intrusion", "Motherland", "Unmanned", "Shop" };
-	static GameObject explosion, bullet, missile, bomb, enemy, friend;
+	static GameObject explosion, bullet, missile, aamram, bomb, enemy, friend;
 
 	public static void Load(string name)
 	{
@@ -50,7 +50,7 @@ public static class Scenes
 		GameObject p = Host.Prefab(name);
 		Add<Collider>(p);
 		Add<MoverMissile>(p, m => { m.Speed = speed; m.Seeker = seeker; m.Lifetime = seeker ? 10 : 2; });
-		Add<Damage>(p, d => { d.Amount = amount; d.Radius = radius; d.Effect = explosion; });
+		Add<Damage>(p, d => { d.Amount = amount; d.Radius = radius; d.Effect = seeker ? explosion : null; });
 		return p;
 	}
 
@@ -78,7 +78,7 @@ public static class Scenes
 
 	static GameObject Fighter(string name, string tag, string[] targets)
 	{
-		GameObject f = Aircraft(Host.Prefab(name), 100, 220, targets, ("weapon_aamram", missile, 4), ("weapon_minigun", bullet, 0.2f));
+		GameObject f = Aircraft(Host.Prefab(name), 100, 220, targets, ("weapon_aamram", aamram, 5), ("weapon_minigun", bullet, 0.2f));
 		f.tag = tag;
 		Add<EnemyDead>(f);
 		Add<Plane_AI>(f).GetComponent<AIController>().TargetTag = targets;
@@ -114,7 +114,7 @@ public static class Scenes
 
 	static GameObject Player(string name, float speed)
 	{
-		GameObject p = Aircraft(Host.Prefab(name), 300, speed, new[] { "Enemy" }, ("weapon_iris", missile, 1), ("weapon_meteor", Projectile("Meteor", 400, true, 60), 1.5f), ("weapon_minigun", bullet, 0.1f));
+		GameObject p = Aircraft(Host.Prefab(name), 500, speed, new[] { "Enemy" }, ("weapon_iris", missile, 1), ("weapon_meteor", Projectile("Meteor", 400, true, 60), 1.5f), ("weapon_minigun", bullet, 0.1f));
 		p.tag = "Player";
 		Add<Indicator>(p, i => i.NavEnemyTexture = Art("navEnemy"));
 		RadarSystem radar = Add<Plane_Player>(p).GetComponent<RadarSystem>();
@@ -131,7 +131,8 @@ public static class Scenes
 		Add<Explosion>(explosion, e => { e.Force = 30; e.Radius = 100; e.Sounds = new[] { new AudioClip("Explosion") }; });
 		Add<DeadTime>(explosion);
 		bullet = Projectile("Bullet", 900, false, 4);
-		missile = Projectile("Missile", 320, true, 50);
+		missile = Projectile("Missile", 500, true, 50);
+		aamram = Projectile("Aamram", 450, true, 25);
 		bomb = Bomb("Mk82", 30, 150);
 		enemy = Fighter("EnemyFighter", "Enemy", new[] { "Player", "Friend" });
 		friend = Fighter("FriendFighter", "Friend", new[] { "Enemy" });
@@ -226,7 +227,7 @@ public static class Scenes
 		Path("PlayerPath", ("Start", V(0, 1000, -2000)), ("Flaring", V(0, 1000, 500)), ("Cruise", V(0, 1000, 8000)));
 		foreach (var (name, x) in new[] { ("FirstFighter", -120f), ("SecondFighter", 120f) })
 		{
-			GameObject f = Aircraft(Obj(name, V(x, 1000, -2400), null, "Enemy"), 100, 220, new[] { "Player", "Friend" }, ("weapon_aamram", missile, 4), ("weapon_minigun", bullet, 0.2f));
+			GameObject f = Aircraft(Obj(name, V(x, 1000, -2400), null, "Enemy"), 100, 220, new[] { "Player", "Friend" }, ("weapon_aamram", aamram, 5), ("weapon_minigun", bullet, 0.2f));
 			Add<EnemyDead>(f);
 			Path(name == "FirstFighter" ? "FirstEnemyPath" : "SecondEnemyPath", ("Start", V(x, 1000, -1400)), ("Cruise", V(x, 1000, 9000)));
 		}
@@ -237,7 +238,7 @@ public static class Scenes
 		first.next = zoom;
 		zoom.next = away;
 		foreach (Waypoint101 p in new[] { first, zoom, away }) p.rotationTarget = container;
-		Add<Waypoint101Follower>(Cam("ZoomCamera", V(-300, 1100, -2800), false).gameObject, f => { f.waypoints = first; f.Speed = 150; });
+		Add<Waypoint101Follower>(Cam("ZoomCamera", V(-300, 1100, -2800), false).gameObject, f => { f.waypoints = first; f.Speed = 300; });
 		Spawner("SpawnerEnemy", V(0, 1000, 6000), enemy, 3, true).winningStreak = true;
 		Spawner("SpawnerFriend", V(0, 1000, -1000), friend, 2, false);
 		Obj("CenterOfBattle", Vector3.zero);
@@ -257,7 +258,7 @@ public static class Scenes
 		Add<Waypoint101Follower>(destruction.gameObject);
 		Path("CameraWaypoints", ("Pass", V(400, 200, 2600)), ("Circle", V(-400, 250, 3400)));
 		Path("MissileCameraWaypoints", ("Below", V(-300, 300, 3400)), ("Rise", V(-300, 1200, 3600)));
-		Path("RaftaarWaypoints", ("Launch", V(0, 300, 3200)), ("Climb", V(0, 1000, 3600)));
+		Path("RaftaarWaypoints", ("Launch", V(0, 300, 3200)), ("Climb", V(0, 1000, 3600)), ("Level", V(0, 1000, 4200)));
 		GameObject raftaar = Host.Prefab("Raftaar");
 		raftaar.tag = "Enemy";
 		Add<Collider>(raftaar, c => c.radius = 15);

@@ -17,7 +17,7 @@ namespace StandIn
 		internal static List<(Object target, float at)> destroying = new List<(Object, float)>();
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static List<string> drawing = new List<string>(), drawn = new List<string>(), sounds = new List<string>();
-		static string click, clicked;
+		static HashSet<string> clicks = new HashSet<string>(), clicked = new HashSet<string>();
 		static float fixedTime;
 		static string prefsFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program", "PlayerPrefs.json");
 
@@ -39,7 +39,7 @@ namespace StandIn
 			Input.next.Clear();
 			Time.time = Time.realtimeSinceStartup = fixedTime = 0;
 			Time.timeScale = 1;
-			click = null;
+			clicks.Clear();
 		}
 
 		// A prefab: an object that is kept out of the scene, for Instantiate to copy.
@@ -91,8 +91,8 @@ namespace StandIn
 			Time.time += Time.deltaTime;
 			Input.down = Input.next;
 			Input.next = new HashSet<string>();
-			clicked = click;
-			click = null;
+			clicked = clicks;
+			clicks = new HashSet<string>();
 			foreach (MonoBehaviour m in Scripts().Where(m => !m.started && m.enabled && !m.destroyed && m.gameObject.activeInHierarchy))
 			{
 				m.started = true;
@@ -187,7 +187,7 @@ namespace StandIn
 		}
 
 		internal static void Draw(string text) { drawing.Add(text); }
-		internal static bool Clicked(string caption) { return clicked == caption; }
+		internal static bool Clicked(string caption) { return clicked.Contains(caption); }
 		internal static void Sound(AudioClip clip) { if (clip != null) sounds.Add(clip.name); }
 
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
@@ -199,7 +199,7 @@ namespace StandIn
 		{
 			if (drawn.Contains("[" + caption + "]"))
 			{
-				click = caption;
+				clicks.Add(caption);
 				return true;
 			}
 			UnityEngine.UI.Button button = Live(typeof(UnityEngine.UI.Button)).Cast<UnityEngine.UI.Button>().FirstOrDefault(b => b.name == caption && b.enabled);

@@ -31,7 +31,11 @@ public static class GoogleIABManager
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
-	internal static void PurchaseFailed(string error, int response) { purchaseFailedEvent?.Invoke(error, response); }
+	internal static void PurchaseFailed(string error, int response)
+	{
+		Debug.Log(error);
+		purchaseFailedEvent?.Invoke(error, response);
+	}
 	internal static void ConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
 }
 
