@@ -204,6 +204,7 @@ public static class Scenes
 		{
 			GameObject b = Aircraft(Host.Prefab(name), 150, 200, new[] { "Friend", "Player" }, ("weapon_mk82", bomb, 0.4f), ("weapon_moab", moab, 5));
 			b.tag = "Enemy";
+			b.transform.position = V(0, 800, -3000);
 			Add<EnemyDead>(b, e => e.ScoreAdd = 50);
 			Add<Plane_AI>(b);
 			return b;
@@ -213,7 +214,7 @@ public static class Scenes
 		for (int i = 0; i < 6; i++)
 		{
 			Quaternion turn = Quaternion.Euler(0, bearings[i], 0);
-			Path("WP" + (i + 1), ("Approach", turn * V(0, 800, -6000)), ("CarpetStart", turn * V(0, 800, -300)), ("GuidedPoint", turn * V(0, 800, 0)), ("Exit", turn * V(0, 800, 5000)));
+			Path("WP" + (i + 1), ("Approach", turn * V(0, 800, -3000)), ("CarpetStart", turn * V(0, 800, -300)), ("GuidedPoint", turn * V(0, 800, 0)), ("Exit", turn * V(0, 800, 3000)));
 		}
 		foreach (string spawner in new[] { "EnemySpawnerLakeside", "EnemySpawnerDeepLakeside", "EnemySpawnerWest", "EnemySpawnerSouthLake" })
 			Spawner(spawner, V(UnityEngine.Random.Range(-4000, 4000), 1000, 4000), enemy, 2, true).enabled = false;
