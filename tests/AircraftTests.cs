@@ -19,6 +19,11 @@ public class AircraftTests
 		Assert.True(moved > 0);
 		Assert.True(player.transform.position.y > start.y + 20);
 		Assert.True(Mathf.Abs(player.transform.forward.x) > 0.1f);
+		PlayerPrefs.SetInt("InvertY", 1);
+		float climb = player.transform.forward.y;
+		Host.Step(0.5f);
+		Assert.True(player.transform.forward.y < climb);
+		Host.SetAxis("Vertical", 0);
 
 		Host.Click("FIRE");
 		Host.Frame();
@@ -35,6 +40,11 @@ public class AircraftTests
 		Host.SetAxis("Vertical", 1);
 		Host.Step(0.5f);
 		Assert.Equal(1000, flight.transform.position.y, 1);
+		flight.enableControls();
+		flight.stablize();
+		Host.Step(0.5f);
+		Assert.Equal(1000, flight.transform.position.y, 1);
+		flight.destablize();
 		flight.stagnantize();
 		Vector3 held = flight.transform.position;
 		Host.Step(0.5f);
@@ -51,10 +61,12 @@ public class AircraftTests
 		FlightSystem flight = Play.Player.GetComponent<FlightSystem>();
 		flight.usesFlares = false;
 		flight.usesCounterManeuver = false;
+		Play.Player.GetComponent<PlayerController>().canSwitchWeapons = false;
 		flight.throwFlare();
 		Host.Frame();
 		Assert.Empty(Object.FindObjectsOfType<FlareController>());
 		Assert.False(Host.Click("COUNTER"));
+		Assert.False(Host.Click("SWITCH"));
 
 		string events = string.Empty;
 		flight.OnCounterManeuver = () => events += "start ";

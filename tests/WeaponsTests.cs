@@ -14,11 +14,20 @@ public class WeaponsTests
 		damage.HP = 50;
 		int hits = 0;
 		damage.OnHit = () => hits++;
+		enemy.GetComponent<FlightSystem>().enabled = enemy.GetComponent<AIController>().enabled = false;
+		Rigidbody debris = Scenes.Obj("Debris", enemy.transform.position + new Vector3(0, 30, 0)).AddComponent<Rigidbody>();
+		debris.useGravity = false;
+		debris.gameObject.AddComponent<Collider>();
 		WeaponController weapon = Play.Player.GetComponent<WeaponController>();
 		weapon.SwitchByName("weapon_meteor");
 		weapon.LaunchWeapon();
 		Play.Until(() => !enemy, 10);
 		Assert.Equal(1, hits);
+		Host.Frame();
+		Assert.Contains("Explosion", Host.Sounds());
+		Assert.True(debris.velocity.y > 5);
+		Host.Step(3.1f);
+		Assert.Empty(Object.FindObjectsOfType<Explosion>());
 		Assert.Equal(25, Play.Game.Score);
 		Assert.Equal(1, Play.Game.Killed);
 
@@ -90,7 +99,12 @@ public class WeaponsTests
 	public void PlayerKilledShowsTheFailedPanel()
 	{
 		Play.Load("DogFights");
-		Play.Player.GetComponent<DamageManager>().ApplyDamage(1000, null);
+		DamageManager damage = Play.Player.GetComponent<DamageManager>();
+		damage.Regenerate = true;
+		damage.ApplyDamage(100, null);
+		Host.Step(2);
+		Assert.Equal(404, damage.HP, 0);
+		damage.ApplyDamage(1000, null);
 		Host.Step(0.1f);
 		Assert.True(Play.Shows("MISSION FAILED"));
 		Assert.Equal("failed", Play.Game.status);
