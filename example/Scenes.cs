@@ -1,6 +1,7 @@
 // The scenes, built from the game's classes and prefabs as Unity would load them. Art is a blank
 // placeholder; sounds are named clips.
 using System;
+using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,20 +12,20 @@ using Object = UnityEngine.Object;
 
 public static class Scenes
 {
-	public static readonly string[] Names = { "BaseDefense", "DogFights", "Intrusion", "Motherland", "Unmanned", "Shop" };
+	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+	{
+		{ "BaseDefense", BaseDefense }, { "DogFights", DogFights }, { "Intrusion", Intrusion },
+		{ "Motherland", Motherland }, { "Unmanned", Unmanned }, { "Shop", Shop },
+	};
 	static GameObject explosion, bullet, missile, aamram, bomb, enemy, friend;
+
+	public static IEnumerable<string> Names { get { return builders.Keys; } }
 
 	public static void Load(string name)
 	{
 		Host.Reset();
 		UnityEngine.Random.InitState(1);
-		if (name == "Shop")
-		{
-			Shop();
-			return;
-		}
-		Mission(name);
-		typeof(Scenes).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+		builders[name]();
 	}
 
 	public static GameObject Obj(string name, Vector3 position, GameObject parent = null, string tag = "Untagged")
@@ -152,6 +153,7 @@ public static class Scenes
 
 	static void DogFights()
 	{
+		Mission("DogFights");
 		Add<DogFights>(Obj("Mission", Vector3.zero));
 		Spawner("EnemySpawner", V(0, 1000, 2000), enemy, 3, true).winningStreak = true;
 		Spawner("FriendSpawner", V(0, 1000, -2500), friend, 2, false);
@@ -170,6 +172,7 @@ public static class Scenes
 
 	static void Motherland()
 	{
+		Mission("Motherland");
 		Add<Motherland>(Obj("Mission", Vector3.zero));
 		GroupSpawner first = Group("FirstWave", V(0, 1000, 2000), 2, new GroupSpawner[0]);
 		Group("SecondWave", V(1500, 1200, 3000), 3, new[] { first }).winningStreak = true;
@@ -195,6 +198,7 @@ public static class Scenes
 
 	static void BaseDefense()
 	{
+		Mission("BaseDefense");
 		GameObject city = Obj("City", Vector3.zero, null, "Friend");
 		Add<Collider>(city, c => c.radius = 400);
 		Add<DamageManager>(city, d => d.HP = d.HPmax = 1500);
@@ -223,6 +227,7 @@ public static class Scenes
 
 	static void Intrusion()
 	{
+		Mission("Intrusion");
 		Add<Intrusion>(Obj("Mission", Vector3.zero));
 		GameObject container = Obj("PlayerContainer", V(0, 1000, -3000));
 		Path("PlayerPath", ("Start", V(0, 1000, -2000)), ("Flaring", V(0, 1000, 500)), ("Cruise", V(0, 1000, 8000)));
@@ -247,19 +252,20 @@ public static class Scenes
 
 	static void Unmanned()
 	{
-		GameObject carrier = Obj("Carrier", V(0, 0, 3000), null, "Enemy");
+		Mission("Unmanned");
+		GameObject carrier = Obj("Carrier", V(0, 0, 9000), null, "Enemy");
 		Add<Collider>(carrier, c => c.radius = 150);
 		Add<DamageManager>(carrier, d => { d.HP = d.HPmax = 150; d.Effect = explosion; });
 		Add<AircraftCarrier>(carrier);
-		Add<MeshRenderer>(Obj("CarrierMesh", V(0, 0, 3000), carrier));
-		Spawner("EnemySpawner", V(3000, 1000, 4000), enemy, 2, true, Obj("EnemySpawners", Vector3.zero));
+		Add<MeshRenderer>(Obj("CarrierMesh", V(0, 0, 9000), carrier));
+		Spawner("EnemySpawner", V(3000, 1000, 6000), enemy, 2, true, Obj("EnemySpawners", Vector3.zero));
 		Spawner("FriendSpawner", V(-500, 1000, -2500), friend, 2, false, Obj("FriendlySpawners", Vector3.zero));
-		Path("CarrierWaypoints", ("Drift", V(0, -20, 3100)), ("Sunk", V(0, -60, 3200)));
-		Camera destruction = Cam("DestructionCam", V(400, 200, 2600), false, "Untagged");
+		Path("CarrierWaypoints", ("Drift", V(0, -20, 9100)), ("Sunk", V(0, -60, 9200)));
+		Camera destruction = Cam("DestructionCam", V(400, 200, 8600), false, "Untagged");
 		Add<Waypoint101Follower>(destruction.gameObject);
-		Path("CameraWaypoints", ("Pass", V(400, 200, 2600)), ("Circle", V(-400, 250, 3400)));
-		Path("MissileCameraWaypoints", ("Below", V(-300, 300, 3400)), ("Rise", V(-300, 1200, 3600)));
-		Path("RaftaarWaypoints", ("Launch", V(0, 300, 3200)), ("Climb", V(0, 1000, 3600)), ("Level", V(0, 1000, 4200)));
+		Path("CameraWaypoints", ("Pass", V(400, 200, 8600)), ("Circle", V(-400, 250, 9400)));
+		Path("MissileCameraWaypoints", ("Below", V(-300, 300, 9400)), ("Rise", V(-300, 1200, 9600)));
+		Path("RaftaarWaypoints", ("Launch", V(0, 300, 9200)), ("Climb", V(0, 1000, 9600)), ("Level", V(0, 1000, 10200)));
 		GameObject raftaar = Host.Prefab("Raftaar");
 		raftaar.tag = "Enemy";
 		Add<Collider>(raftaar, c => c.radius = 15);

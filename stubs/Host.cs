@@ -67,8 +67,8 @@ namespace StandIn
 			catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
 		}
 
-		static bool Running(MonoBehaviour m) { return m.started && m.enabled && !m.destroyed && m.gameObject.activeInHierarchy; }
-		static void Send(string message) { foreach (MonoBehaviour m in Scripts()) if (Running(m)) Call(m, message); }
+		static bool Alive(MonoBehaviour m) { return m.enabled && !m.destroyed && m.gameObject.activeInHierarchy; }
+		static void Send(string message) { foreach (MonoBehaviour m in Scripts()) if (m.started && Alive(m)) Call(m, message); }
 
 		internal static void Wake(GameObject root)
 		{
@@ -93,7 +93,7 @@ namespace StandIn
 			Input.next = new HashSet<string>();
 			clicked = clicks;
 			clicks = new HashSet<string>();
-			foreach (MonoBehaviour m in Scripts().Where(m => !m.started && m.enabled && !m.destroyed && m.gameObject.activeInHierarchy))
+			foreach (MonoBehaviour m in Scripts().Where(m => !m.started && Alive(m)))
 			{
 				m.started = true;
 				Call(m, "Start");

@@ -30,13 +30,12 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool useGravity = true, isKinematic;
-		public float mass = 1;
 
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier = 0)
 		{
 			Vector3 away = transform.position - (position - Vector3.up * upwardsModifier);
 			float falloff = radius > 0 ? Mathf.Clamp01(1 - away.magnitude / radius) : 1;
-			velocity += away.normalized * force * falloff / mass;
+			velocity += away.normalized * force * falloff;
 		}
 	}
 
@@ -140,7 +139,7 @@ namespace UnityEngine
 		public static float ambientIntensity = 1;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, MiddleCenter }
+	public enum TextAnchor { UpperLeft }
 	public class GUIStyle { public TextAnchor alignment; }
 	public class GUISkin : Object { public GUIStyle label = new GUIStyle(); }
 

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 
 	public struct Navigation
 	{
-		public enum Mode { None, Horizontal, Vertical, Automatic }
+		public enum Mode { None, Automatic = 3 }
 		public Mode mode;
 	}
 
