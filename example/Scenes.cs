@@ -113,11 +113,21 @@ public static class Scenes
 		return c;
 	}
 
-	static GameObject Player(string name, float speed)
+	// The player aircraft; with cockpit, its prefab carries the cockpit HUD in place of the plain one.
+	static GameObject Player(string name, float speed, bool cockpit = false)
 	{
 		GameObject p = Aircraft(Host.Prefab(name), 500, speed, new[] { "Enemy" }, ("weapon_iris", missile, 1), ("weapon_meteor", Projectile("Meteor", 400, true, 60), 1.5f), ("weapon_minigun", bullet, 0.1f));
 		p.tag = "Player";
-		Add<Indicator>(p, i => i.NavEnemyTexture = Art("navEnemy"));
+		if (cockpit)
+			Add<ModernIndicator>(p, i =>
+			{
+				i.Mode = NavMode.Cockpit;
+				i.NavEnemyTexture = Art("navEnemy");
+				i.Crosshair_in = Art("crosshair");
+				i.HlineTexture = Art("horizon");
+				i.HlineStepTexture = Art("ladder");
+			});
+		else Add<Indicator>(p, i => i.NavEnemyTexture = Art("navEnemy"));
 		RadarSystem radar = Add<Plane_Player>(p).GetComponent<RadarSystem>();
 		radar.EnemyDot = Art("radarEnemy");
 		radar.FriendDot = Art("radarFriend");
@@ -126,7 +136,7 @@ public static class Scenes
 
 	// What every mission scene holds: the managers, the cameras, the ground, the player and the
 	// prefabs of its weapons and of the fighters.
-	static void Mission(string music)
+	static void Mission(string music, bool cockpit = false)
 	{
 		explosion = Host.Prefab("Explosion");
 		Add<Explosion>(explosion, e => { e.Force = 30; e.Radius = 100; e.Sounds = new[] { new AudioClip("Explosion") }; });
@@ -148,12 +158,12 @@ public static class Scenes
 		Add<GameResources>(Obj("GameResources", Vector3.zero), r => r.Flare = flare);
 		Add<FlightView>(Cam("Main Camera", V(0, 1000, -3040), true).gameObject);
 		Add<MissileCamController>(Cam("MissileCamera", V(0, 1000, -3040), false).gameObject);
-		Object.Instantiate(Player("Plane", 250), V(0, 1000, -3000), Quaternion.identity);
+		Object.Instantiate(Player("Plane", 250, cockpit), V(0, 1000, -3000), Quaternion.identity);
 	}
 
 	static void DogFights()
 	{
-		Mission("DogFights");
+		Mission("DogFights", true);
 		Add<DogFights>(Obj("Mission", Vector3.zero));
 		Spawner("EnemySpawner", V(0, 1000, 2000), enemy, 3, true).winningStreak = true;
 		Spawner("FriendSpawner", V(0, 1000, -2500), friend, 2, false);

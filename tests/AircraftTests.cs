@@ -109,26 +109,24 @@ public class AircraftTests
 	}
 
 	[Fact]
-	public void HudMarksEnemiesInViewAndCockpitDrawsCrosshair()
+	public void HudMarksEnemiesInViewAndDogFightsFliesWithTheCockpitHud()
 	{
+		Play.Load("Unmanned");
+		int marks = Host.Screen().Count(s => s == "(navEnemy)");
+		Play.Enemy(Play.Player.transform.position + new Vector3(0, 0, 1500));
+		Play.Enemy(Play.Player.transform.position + new Vector3(0, 0, -1500));
+		Host.Frame();
+		Assert.Equal(marks + 1, Host.Screen().Count(s => s == "(navEnemy)"));
+		Assert.DoesNotContain("(crosshair)", Host.Screen());
+
 		Play.Load("DogFights");
 		Play.Enemy(Play.Player.transform.position + new Vector3(0, 0, 1500));
 		Play.Enemy(Play.Player.transform.position + new Vector3(0, 0, -1500));
 		Host.Frame();
 		Assert.Single(Host.Screen(), "(navEnemy)");
 		Assert.Contains("Radar: 2 enemies, 0 friends", Host.Screen());
-
-		GameObject player = Play.Player;
-		Object.Destroy(player.GetComponent<Indicator>());
-		ModernIndicator hud = player.AddComponent<ModernIndicator>();
-		hud.Mode = NavMode.Cockpit;
-		hud.NavEnemyTexture = new Texture2D(8, 8) { name = "navEnemy" };
-		hud.Crosshair_in = new Texture2D(16, 16) { name = "crosshair" };
-		hud.HlineTexture = new Texture2D(64, 4) { name = "horizon" };
-		Host.Step(0.1f);
-		Assert.Contains("(crosshair)", Host.Screen());
-		Assert.Contains("(horizon)", Host.Screen());
-		Assert.Contains("250", Host.Screen());
+		foreach (string part in new[] { "(crosshair)", "(horizon)", "(ladder)" }) Assert.Contains(part, Host.Screen());
+		Assert.Contains(Host.Screen(), s => s.StartsWith("250") || s.StartsWith("249.9"));
 	}
 
 	[Fact]
