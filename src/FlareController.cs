@@ -43,7 +43,8 @@ public class FlareController : MonoBehaviour
                 UnityEngine.Random.Range(-1f, 1f)) * 0.05f;
             lastNoiseAt = Time.time;
         }
-        transform.position += transform.forward * velocity * 0.75f * Time.deltaTime + new Vector3(0, -losFade, 0) + transform.right * direction * sdiff + noise;
+        // drop, drift and noise are amounts a frame at 60 frames a second
+        transform.position += transform.forward * velocity * 0.75f * Time.deltaTime + (new Vector3(0, -losFade, 0) + transform.right * direction * sdiff + noise) * Time.deltaTime * 60f;
 
         if (Time.time > createdAt + life) {
             Destroy(gameObject);

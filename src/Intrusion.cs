@@ -86,7 +86,7 @@ public class Intrusion : MonoBehaviour
 
 				//set position and rotation
 				player.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-				player.gameObject.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+				player.gameObject.transform.localRotation = Quaternion.identity;
 
 			}
 
