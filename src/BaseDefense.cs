@@ -156,7 +156,7 @@ void checkWave()
 
 void spawnBomber(GameObject bomber, GameObject waypoints, string attackType = "carpet")
 {
-	GameObject spawned = Instantiate(bomber) as GameObject;
+	GameObject spawned = Instantiate(bomber);
 
 	Waypoint101Follower follower = spawned.AddComponent<Waypoint101Follower>();
 	follower.waypoints = waypoints.GetComponent<Waypoint101>();

@@ -28,7 +28,7 @@ public class GameUI : MonoBehaviour {
 		game=(GameManager)FindObjectOfType(typeof(GameManager));
 		// Needs an object tagged Player with a PlayerController, or Start throws and weapon stays
 		// unset.
-		play=(PlayerController)GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
+		play=GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
 		weapon=play.GetComponent<WeaponController>();
 		overlay=GetComponent<ScreenOverlay>();
 	}

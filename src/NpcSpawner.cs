@@ -82,7 +82,7 @@ public class NpcSpawner : MonoBehaviour
 		if (spawnedNpcs < total) {
 			if (Time.time > (timetemp + timeSpawn)) {
 				timetemp = Time.time;
-				GameObject go = (GameObject)Instantiate (Objectman [indexSpawn], 
+				GameObject go = Instantiate (Objectman [indexSpawn], 
 				                                         transform.position + new Vector3 (UnityEngine.Random.Range (-radius, radius), 0, UnityEngine.Random.Range (-radius, radius)),
 				                                         Quaternion.identity);
 				go.tag = Tag;

@@ -8,7 +8,6 @@ public class PlayerDead : FlightOnDead {
 	}
 	
 	public override void OnDead(GameObject killer){
-		GameManager main=(GameManager)FindObjectOfType(typeof(GameManager));
 		UiController ui=(UiController)FindObjectOfType(typeof(UiController));
 		// Every player death shows the failed panel, whatever the killer.
 		ui.showFailedPanel();

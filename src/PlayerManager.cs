@@ -22,7 +22,6 @@ public class PlayerManager : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
-		FlightView camera=(FlightView)FindObjectOfType(typeof(FlightView));
 	}
 	
 	void Update () {

@@ -104,7 +104,7 @@ public class Unmanned : MonoBehaviour
 		MeshRenderer carrierMesh = carrier.gameObject.GetComponentInChildren<MeshRenderer>();
 
        
-		GameObject dummyCarrier = Instantiate (carrierMesh.gameObject, carrier.transform.position, carrier.transform.rotation) as GameObject;
+		GameObject dummyCarrier = Instantiate (carrierMesh.gameObject, carrier.transform.position, carrier.transform.rotation);
 		dummyCarrier.transform.localScale = carrierMesh.gameObject.transform.lossyScale;
 
 		Destroy(carrier.gameObject);
@@ -127,7 +127,7 @@ public class Unmanned : MonoBehaviour
         //on final waypoint
 		follower.OnComplete = delegate(Waypoint101Follower _follower)
 		{
-            GameObject raftaarEnemy = Instantiate(RaftaarEnemy, dummyCarrier.transform.position, dummyCarrier.transform.rotation) as GameObject;
+            GameObject raftaarEnemy = Instantiate(RaftaarEnemy, dummyCarrier.transform.position, dummyCarrier.transform.rotation);
 
             Waypoint101 raftaarWaypoints = GameObject.Find("RaftaarWaypoints").GetComponent<Waypoint101>();
             Waypoint101Follower raftaarFollower = raftaarEnemy.AddComponent<Waypoint101Follower>();
@@ -182,7 +182,7 @@ public class Unmanned : MonoBehaviour
                 originalPlayer.gameObject.SetActive(false);
 
                 //spawn player missile
-                newPlayer = Instantiate(RaftaarPlayer, raftaarEnemy.transform.position, raftaarEnemy.transform.rotation) as GameObject;
+                newPlayer = Instantiate(RaftaarPlayer, raftaarEnemy.transform.position, raftaarEnemy.transform.rotation);
                 
 
                //update flight follower
