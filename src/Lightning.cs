@@ -72,7 +72,7 @@ public class Lightning : MonoBehaviour {
 			light.intensity = progress * maxLighting;
 			if(Time.time > lastLightningAt + thisDuration) {
 				lightningCanvas.SetActive(false);
-				light.gameObject.SetActive(false);;
+				light.gameObject.SetActive(false);
 				isBolting = false;
 			}
 		}
